@@ -159,19 +159,19 @@ namespace SIS {
                 case "ss_1":
                     ShopManager.ShowMessage(String.Format("Smart Shot upgraded!\nBe sure to\nupgrade it for more power!"));
                     Constants.control.smartShotAvailable = true;
-                    Constants.control.machineGunDuration = 6;
+                    Constants.control.smartAmmoQuantity = 6;
                     Constants.control.Save();
                     break;
                 case "ss_2":
                     ShopManager.ShowMessage(String.Format("Smart Shot upgraded!\nBe sure to\nupgrade it for more power!"));
                     Constants.control.smartShotAvailable = true;
-                    Constants.control.machineGunDuration = 8;
+                    Constants.control.smartAmmoQuantity = 8;
                     Constants.control.Save();
                     break;
                 case "ss_3":
                     ShopManager.ShowMessage(String.Format("Smart Shot at max!"));
                     Constants.control.smartShotAvailable = true;
-                    Constants.control.machineGunDuration = 10;
+                    Constants.control.smartAmmoQuantity = 10;
                     Constants.control.Save();
                     break;
 
@@ -431,8 +431,8 @@ namespace SIS {
                     Constants.control.damageBonus = 3;
                     Constants.control.Save();
                     break;
-                case "Mime":
-                    Constants.control.PlayerVoxie = "Mime";
+                case "VoxMime":
+                    Constants.control.PlayerVoxie = "VoxMime";
                     Constants.control.healthBonus = 1;
                     Constants.control.ammoBonus = 1;
                     Constants.control.damageBonus = 2;
