@@ -35,6 +35,7 @@ public class AdManager : MonoBehaviour
 		{
 			var options = new ShowOptions { resultCallback = AdCallbackhandler };
 			Advertisement.Show ("rewardedVideo", options);
+			StartCoroutine (WaitForAd ());
 		}
 	}
 
