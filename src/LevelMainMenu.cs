@@ -250,12 +250,11 @@ public class LevelMainMenu : MonoBehaviour
 				secondPressPos = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
 				currentSwipe = new Vector2 (secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
 
-				currentSwipe.Normalize ();
-
 				if (secondPressPos != firstPressPos) {
                     
 					if (Mathf.Abs (currentSwipe.x) > Mathf.Abs (currentSwipe.y)) {
 						if (Mathf.Abs (currentSwipe.x) > 10) {
+							currentSwipe.Normalize ();
 							if (currentSwipe.x < 0f) {
 								scrollWorlds.value++;
 							} else {
