@@ -49,10 +49,13 @@ namespace UnityEngine
 			return list;
 		}
 
-		internal static void AwakeAll ()
+		/// <summary>Awake for the components of these objects that come alive; held back while a scene is built.</summary>
+		internal static void AwakeAll (IEnumerable<GameObject> scope)
 		{
 			if (loading) return;
-			foreach (MonoBehaviour b in Behaviours ())
+			List<MonoBehaviour> list = new List<MonoBehaviour> ();
+			foreach (GameObject go in scope) foreach (Component c in go.components) if (c is MonoBehaviour) list.Add ((MonoBehaviour)c);
+			foreach (MonoBehaviour b in list)
 				if (!b.awoken && !b.destroyed && Live (b.gameObject)) { b.awoken = true; b.Call ("Awake"); }
 		}
 
@@ -92,7 +95,7 @@ namespace UnityEngine
 			GameObject root = (GameObject)map [source];
 			if (position.HasValue) { root.transform.position = position.Value; root.transform.rotation = rotation.Value; }
 			objects.AddRange (made);
-			AwakeAll ();
+			AwakeAll (made);
 			return map [original];
 		}
 
@@ -177,7 +180,7 @@ namespace UnityEngine
 			objects.RemoveAll (go => go.destroyed);
 			loading = true;
 			try { build (); } finally { loading = false; }
-			AwakeAll ();
+			AwakeAll (objects.ToArray ());
 			foreach (MonoBehaviour b in Behaviours ()) b.Call ("OnLevelWasLoaded", index);
 			Destroys (0);
 		}
