@@ -242,6 +242,12 @@ public class EnemyMovement : MonoBehaviour
 					print("Attack!");
 				}
 			}
+			else if(attackTimer >= timeBetweenAttacks && enemyHealth.currentHealth > 0 && Vector3.Distance(transform.position, finalDestination) < 0.25f)
+			{
+				// An enemy that reached the player's line with no friendly to attack hits the player.
+				attackTimer = 0f;
+				playerHealth.TakeDamage(attackDamage);
+			}
 
 			if(enemyHealth.isDead)
 			{
