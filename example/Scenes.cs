@@ -27,7 +27,7 @@ public static partial class Scenes
 		System.IO.Directory.CreateDirectory (dataPath);
 		System.IO.File.Delete (dataPath + "/playerInfo.dat");
 		DBManager.SetFunds ("Coins", 300);
-		DBManager.SetFunds ("Gems", 10);
+		DBManager.SetFunds ("Gems", 30);
 		DBManager.SetPlayerData ("bear", new SimpleJSON.JSONData (0));
 		Random.InitState (7);
 	}

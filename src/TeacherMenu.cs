@@ -36,7 +36,8 @@ public class TeacherMenu : MonoBehaviour {
 		case "Play":
 			teacherText.text = "Good luck!";
 			break;
-		default:
+		case "Worlds":
+		case "":
 			teacherText.text = "Swipe to choose a world!";
 			break;
 		}

@@ -66,7 +66,7 @@ namespace UnityEngine
 			List<GameObject> made = new List<GameObject> ();
 			foreach (GameObject go in Hierarchy (source)) {
 				GameObject copy = new GameObject (go.name, true);
-				copy.tag = go.tag; copy.layer = go.layer; copy.activeSelf = go.activeSelf;
+				copy.tag = go.tag; copy.layer = go.layer; copy.active = go.active;
 				map [go] = copy;
 				made.Add (copy);
 				foreach (Component c in go.components) {
