@@ -8,7 +8,7 @@ using SIS;
 
 /// <summary>Plays the game as a player would: the host clicks what a player clicks, aims and fires,
 /// and steps frames. Each step prints one line with what the scripts produced.</summary>
-public static class Program
+public static partial class Program
 {
 	static int step;
 
@@ -139,10 +139,11 @@ public static class Program
 		Nav ("Levels");
 		ClickLevel ("Zombie Level 2");
 		ClickBear ();
+		ClickLevel ("Zombie Level 1");
 		Menu.NavButtonClicked ("Play");
 		Say ("Play", "loading screen " + Menu.loadingScreen.GetComponent<Canvas> ().enabled + ", saved " + Constants.control.menuDesination);
-		Scenes.Play (1.1f);
-		Say ("level loaded", MadLevel.currentLevelName + ", level data " + UnityEngine.Object.FindObjectOfType<Goals> ().name);
+		Scenes.Load ();
+		PlayLevels ();
 
 
 		Scenes.Launch (dataPath);

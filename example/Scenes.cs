@@ -47,6 +47,7 @@ public static partial class Scenes
 			}
 		}
 		MadLevel.LoadLevelByName ("Level Select");
+		PlayerLoop.Step (0f);
 	}
 
 	/// <summary>Runs frames for this many seconds of play.</summary>
@@ -55,6 +56,16 @@ public static partial class Scenes
 		for (float t = 0; t < seconds; t += 0.05f) {
 			PlayerLoop.Step (0.05f);
 		}
+	}
+
+	/// <summary>Runs frames until a scene load has happened, and the first frame of the new scene.</summary>
+	public static void Load ()
+	{
+		GameObject manager = GameObject.FindGameObjectWithTag ("Manager");
+		while (GameObject.FindGameObjectWithTag ("Manager") == manager) {
+			PlayerLoop.Step (0.05f);
+		}
+		PlayerLoop.Step (0.05f);
 	}
 
 	static GameObject Obj (string name, GameObject parent = null, string tag = "Untagged")

@@ -80,8 +80,12 @@ namespace UnityEngine
 		/// <summary>A trigger reads true once it has been set.</summary>
 		public bool GetBool (string name) { return parameters.ContainsKey (name) && parameters [name]; }
 
+		[NonSerialized] bool ready;
+
+		/// <summary>States entered since the last frame send their events; a new animator waits one frame, until its object has started.</summary>
 		internal void Tick ()
 		{
+			if (!ready) { ready = true; return; }
 			string[] states = entered.ToArray ();
 			entered.Clear ();
 			foreach (string state in states)

@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		internal static List<GameObject> objects = new List<GameObject> ();
 		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>> ();
-		internal static bool loading, stepping;
+		internal static bool loading;
 		static Dictionary<long, Collider[]> touching = new Dictionary<long, Collider[]> ();
 
 		/// <summary>Marks a built object and its children as an asset: out of the scene until Instantiate copies it.</summary>
@@ -28,7 +28,6 @@ namespace UnityEngine
 			objects.Clear ();
 			destroyQueue.Clear ();
 			touching.Clear ();
-			stepping = false;
 			Time.timeScale = 1;
 		}
 
@@ -146,7 +145,6 @@ namespace UnityEngine
 		{
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			stepping = true;
 			foreach (MonoBehaviour b in Behaviours ())
 				if (b.enabled && b.awoken && !b.started && !b.destroyed) { b.started = true; b.Call ("Start"); }
 			foreach (MonoBehaviour b in Behaviours ())
@@ -169,7 +167,6 @@ namespace UnityEngine
 			Physics.Contacts (touching);
 			Destroys (Time.deltaTime);
 			Input.EndFrame ();
-			stepping = false;
 			SceneManagement.SceneManager.LoadPending ();
 		}
 

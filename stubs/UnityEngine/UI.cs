@@ -73,11 +73,10 @@ namespace UnityEngine.SceneManagement
 			scenes.Add (new KeyValuePair<string, Action> (sceneName, build));
 		}
 
-		/// <summary>Loads at the end of the frame; outside a frame, at once.</summary>
+		/// <summary>Loads at the end of the frame.</summary>
 		public static void LoadScene (string sceneName)
 		{
 			pending = sceneName;
-			if (!PlayerLoop.stepping) LoadPending ();
 		}
 
 		internal static void LoadPending ()
