@@ -50,15 +50,6 @@ public static partial class Program
 		return nearest;
 	}
 
-	static void Fire (Vector3 at, float hold)
-	{
-		Input.mousePosition = new Vector3 (at.x, at.z, 0);
-		Input.PressMouse ();
-		Scenes.Play (hold);
-		Input.ReleaseMouse ();
-		Scenes.Play (0.05f);
-	}
-
 	/// <summary>Aims and fires until the level is over; shoots only when fight is set, else waits for the enemies.</summary>
 	static void Fight (bool fight)
 	{
@@ -69,7 +60,7 @@ public static partial class Program
 				Scenes.Play (0.3f);
 			} else {
 				string what = target.tag == "Enemy" || target.tag == "Obstacle" || target.tag == "Bomb" ? target.name : "pick-up " + target.tag;
-				Fire (target.transform.position, Constants.control.machineGunOn ? 0.6f : 0.05f);
+				Scenes.Fire (target.transform.position, Constants.control.machineGunOn ? 0.6f : 0.05f);
 				Scenes.Play (0.25f);
 				string now = Hud ();
 				if (now != last || what.StartsWith ("pick-up")) {

@@ -58,6 +58,16 @@ public static partial class Scenes
 		}
 	}
 
+	/// <summary>Aims at a point on the ground with the mouse held for hold seconds, then releases it.</summary>
+	public static void Fire (Vector3 at, float hold = 0.05f)
+	{
+		Input.mousePosition = new Vector3 (at.x, at.z, 0);
+		Input.PressMouse ();
+		Play (hold);
+		Input.ReleaseMouse ();
+		Play (0.05f);
+	}
+
 	/// <summary>Runs frames until a scene load has happened, and the first frame of the new scene.</summary>
 	public static void Load ()
 	{
