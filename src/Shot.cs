@@ -71,7 +71,7 @@ public class Shot : MonoBehaviour
             GetComponent<Rigidbody>().velocity = transform.forward * 0f;
             nav.enabled = true;
             GameObject whichEnemy = FindClosestEnemy();
-            if (itemManager.enemiesRemaining > 0 && whichEnemy.GetComponent<EnemyMovement>().targetImage != null && !hitTarget)
+            if (itemManager.enemiesRemaining > 0 && whichEnemy.tag == "Enemy" && whichEnemy.GetComponent<EnemyMovement>().targetImage != null && !hitTarget)
                 whichEnemy.GetComponent<EnemyMovement>().targetImage.SetActive(true);
             nav.SetDestination(whichEnemy.transform.position);
 
