@@ -18,6 +18,7 @@ namespace UnityEngine
 		public Color color { get { return properties.ContainsKey ("_Color") ? (Color)properties ["_Color"] : Color.white; } set { properties ["_Color"] = value; } }
 		public void SetColor (string propertyName, Color value) { properties [propertyName] = value; }
 		public void SetTexture (string propertyName, Texture value) { properties [propertyName] = value; }
+		public Texture GetTexture (string propertyName) { return properties.ContainsKey (propertyName) ? (Texture)properties [propertyName] : null; }
 	}
 
 	public class Renderer : Component
