@@ -24,7 +24,7 @@ public static partial class Scenes
 		Add<AudioSource> (manager);
 		Add<AdManager> (manager);
 		items.firstLevel = index == 0;
-		items.itemTime = 1f;
+		items.itemTime = 0.5f;
 		items.musicFadeTime = 1f;
 		items.gameMusic = new AudioClip ();
 		items.successMusic = new AudioClip ();
@@ -155,6 +155,7 @@ public static partial class Scenes
 		tips.tips = new string[] { "Shoot bombs near groups of enemies!", "Coins disappear if you wait too long.", "Hold the button down with the machine gun." };
 		items.gemButton = Make<GemGameButton> ("Gem Button", items.GameOverGroup).gameObject;
 		Make<TryAgainButton> ("Try Again Button", items.GameOverGroup);
+		Make<QuitGame> ("Menu Button", items.GameOverGroup);
 		NextLevelButton next = Make<NextLevelButton> ("Next Level Button", items.GameOverGroup);
 		next.tag = "NextLevelButton";
 		Add<CanvasGroup> (next.gameObject);
@@ -198,7 +199,7 @@ public static partial class Scenes
 		Add<BoxCollider> (barrel).size = new Vector3 (0.8f, 0.8f, 0.8f);
 
 		GameObject enemy = MakeEnemy (MakeEffect ("Death Burst", true));
-		int[][] counts = { new [] { 3, 2 }, new [] { 4, 3 }, new [] { 4, 4 }, new [] { 5, 4 } };
+		int[][] counts = { new [] { 4, 3 }, new [] { 6, 5 }, new [] { 4, 4 }, new [] { 5, 4 } };
 		int[] count = counts [index];
 		items.spawners = new EnemyManager[2];
 		for (int i = 0; i < 2; i++) {
@@ -266,6 +267,7 @@ public static partial class Scenes
 		CapsuleCollider capsule = Add<CapsuleCollider> (holder);
 		capsule.isTrigger = true;
 		capsule.height = 1f;
+		capsule.enabled = false;
 		Coin coin = Make<Coin> ("Coin Model", holder);
 		coin.removeTime = 6f;
 		Add<ParticleSystem> (coin.gameObject);
@@ -277,11 +279,9 @@ public static partial class Scenes
 	{
 		GameObject item = Obj (name, null, tag);
 		Add<T> (item);
-		if (tag == "Freezer") {
-			Add<BoxCollider> (item).isTrigger = true;
-		} else {
-			Add<SphereCollider> (item).isTrigger = true;
-		}
+		Collider area = tag == "Freezer" ? (Collider)Add<BoxCollider> (item) : Add<SphereCollider> (item);
+		area.isTrigger = true;
+		area.enabled = false;
 		Events (item, "Entry", "Spawned");
 		return PlayerLoop.Prefab (item);
 	}

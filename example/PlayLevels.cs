@@ -11,7 +11,7 @@ public static partial class Program
 	static string Hud ()
 	{
 		ItemManager items = Items;
-		PlayerAim aim = items.GetComponent<ItemManager> () != null ? GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerAim> () : null;
+		PlayerAim aim = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerAim> ();
 		return "score " + items.score + ", combo " + Constants.control.comboCount + ", kills " + items.killCount + ", remaining " + items.enemiesRemainingText.text
 			+ ", coins " + items.coinText.text + ", ammo " + aim.ammo + "/" + aim.fullAmmo + ", health " + GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerHealth> ().currentHealth
 			+ ", stars " + (items.star1 ? "*" : "-") + (items.star2 ? "*" : "-") + (items.star3 ? "*" : "-");
@@ -19,7 +19,7 @@ public static partial class Program
 
 	static bool Live (GameObject enemy)
 	{
-		return enemy.GetComponentInChildren<EnemyHealth> ().currentHealth > 0 && enemy.transform.position.z > 1.5f;
+		return enemy.GetComponentInChildren<EnemyHealth> ().currentHealth > 0;
 	}
 
 	/// <summary>What a player shoots next: a pick-up, a bomb with enemies near it, the nearest enemy, an obstacle.</summary>
@@ -34,7 +34,7 @@ public static partial class Program
 		}
 		GameObject[] enemies = Array.FindAll (GameObject.FindGameObjectsWithTag ("Enemy"), Live);
 		foreach (GameObject bomb in GameObject.FindGameObjectsWithTag ("Bomb")) {
-			if (!bomb.GetComponent<Bomb> ().counter.enabled && Array.Exists (enemies, e => Vector3.Distance (e.transform.position, bomb.transform.position) < 2f)) {
+			if (!bomb.GetComponent<Bomb> ().counter.enabled && Array.Exists (enemies, e => Vector3.Distance (e.transform.position, bomb.transform.position) < 4f)) {
 				return bomb;
 			}
 		}
@@ -81,7 +81,7 @@ public static partial class Program
 		if (Constants.control.smartShotOn) {
 			powers += ", " + Items.ammoText.text;
 		}
-		if (Constants.control.firewallOn) {
+		if (UnityEngine.Object.FindObjectOfType<FireWall> () != null) {
 			powers += ", firewall up";
 		}
 		foreach (GameObject enemy in GameObject.FindGameObjectsWithTag ("Enemy")) {
@@ -102,6 +102,16 @@ public static partial class Program
 			+ ", tip \"" + items.tipTitle.text + " " + items.tipText.text.Replace ("\n", " ") + "\", panel " + items.GameOverGroup.GetComponent<Animator> ().GetBool ("Show"));
 	}
 
+	/// <summary>Waits, not shooting, until an enemy reaches the cannon and hits it.</summary>
+	static void LetOneThrough ()
+	{
+		PlayerHealth health = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerHealth> ();
+		while (health.currentHealth == health.health) {
+			Scenes.Play (0.3f);
+		}
+		Say ("an enemy reaches the player", "health " + health.currentHealth + "/" + health.health + ", fill " + health.fill.color + ", camera PlayerHit " + Items.mainCamera.GetComponent<Animator> ().GetBool ("PlayerHit"));
+	}
+
 	static void PlayLevels ()
 	{
 		ItemManager items = Items;
@@ -113,7 +123,6 @@ public static partial class Program
 		Scenes.Play (2f);
 		Say ("tutorial", "arrow shown " + items.tutManager.arrow.activeSelf);
 		Fight (true);
-		GameObject.FindGameObjectWithTag ("Manager").GetComponentInChildren<PauseButton> ();
 		GameOver ();
 
 		UnityEngine.Object.FindObjectOfType<NextLevelButton> ().NextLevel ();
@@ -144,10 +153,28 @@ public static partial class Program
 		UnityEngine.Object.FindObjectOfType<TryAgainButton> ().TryAgain ();
 		Scenes.Load ();
 		Say ("try again", MadLevel.currentLevelName + " reloaded, gameOver " + Constants.control.gameOver + ", " + Hud ());
-		UnityEngine.Object.FindObjectOfType<PauseButton> ().PauseGame ();
-		Scenes.Play (0.2f);
+		LetOneThrough ();
+		Fight (true);
+		GameOver ();
+		UnityEngine.Object.FindObjectOfType<NextLevelButton> ().NextLevel ();
+		Scenes.Load ();
+		Say ("next level " + MadLevel.currentLevelName, Hud ());
+		Fight (true);
+		GameOver ();
 		UnityEngine.Object.FindObjectOfType<QuitGame> ().LoadMenu ();
 		Scenes.Load ();
 		Say ("quit", "scene " + MadLevel.currentLevelName + ", " + Screen ());
+		Nav ("Worlds");
+		Swipe (400, 200);
+		Nav ("Levels");
+		ClickLevel ("Space Level 1");
+		Menu.NavButtonClicked ("Play");
+		Scenes.Load ();
+		Say ("level start " + MadLevel.currentLevelName, "paused " + Constants.control.paused + ", camera trigger Space " + Items.mainCamera.GetComponent<Animator> ().GetBool ("Space"));
+		LetOneThrough ();
+		Fight (true);
+		GameOver ();
+		UnityEngine.Object.FindObjectOfType<QuitGame> ().LoadMenu ();
+		Scenes.Load ();
 	}
 }

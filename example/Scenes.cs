@@ -29,7 +29,7 @@ public static partial class Scenes
 		DBManager.SetFunds ("Coins", 300);
 		DBManager.SetFunds ("Gems", 30);
 		DBManager.SetPlayerData ("bear", new SimpleJSON.JSONData (0));
-		Random.InitState (7);
+		Random.InitState (37);
 	}
 
 	/// <summary>A launch of the game: the engine starts empty and the menu loads.</summary>

@@ -140,13 +140,19 @@ namespace UnityEngine
 			objects.RemoveAll (go => go.destroyed);
 		}
 
-		/// <summary>One frame: Start, Update, Invoke timers, coroutines, animator events, physics and navigation, then Destroys and a pending scene load.</summary>
+		/// <summary>One frame: Start, physics and navigation, Update, Invoke timers, coroutines, animator events, then Destroys and a pending scene load.</summary>
 		public static void Step (float dt)
 		{
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			foreach (MonoBehaviour b in Behaviours ())
 				if (b.enabled && b.awoken && !b.started && !b.destroyed) { b.started = true; b.Call ("Start"); }
+			foreach (GameObject go in objects.ToArray ())
+				if (Live (go)) foreach (Component c in go.components.ToArray ()) {
+					if (c is NavMeshAgent && ((NavMeshAgent)c).enabled) ((NavMeshAgent)c).Move ();
+					if (c is Rigidbody) ((Rigidbody)c).Move ();
+				}
+			Physics.Contacts (touching);
 			foreach (MonoBehaviour b in Behaviours ())
 				if (b.enabled && b.started && !b.destroyed && Live (b.gameObject)) b.Call ("Update");
 			foreach (MonoBehaviour b in Behaviours ()) {
@@ -159,12 +165,8 @@ namespace UnityEngine
 					if (!b.destroyed && !routine.MoveNext ()) b.coroutines.Remove (routine);
 			}
 			foreach (GameObject go in objects.ToArray ())
-				if (Live (go)) foreach (Component c in go.components.ToArray ()) {
+				if (Live (go)) foreach (Component c in go.components.ToArray ())
 					if (c is Animator && ((Animator)c).enabled) ((Animator)c).Tick ();
-					if (c is NavMeshAgent && ((NavMeshAgent)c).enabled) ((NavMeshAgent)c).Move ();
-					if (c is Rigidbody) ((Rigidbody)c).Move ();
-				}
-			Physics.Contacts (touching);
 			Destroys (Time.deltaTime);
 			Input.EndFrame ();
 			SceneManagement.SceneManager.LoadPending ();
