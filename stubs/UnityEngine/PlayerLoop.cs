@@ -194,20 +194,19 @@ namespace UnityEngine
 
 	public enum KeyCode { None, Escape }
 
-	/// <summary>Mouse and keys as the host sets them; a button down or up lasts one frame.</summary>
+	/// <summary>The mouse as the host sets it; a button down or up lasts one frame.</summary>
 	public static class Input
 	{
 		public static Vector3 mousePosition;
 		static bool down, up;
-		static HashSet<KeyCode> keys = new HashSet<KeyCode> ();
 
 		public static void PressMouse () { down = true; }
 		public static void ReleaseMouse () { up = true; }
-		public static void SetKey (KeyCode key, bool held) { if (held) keys.Add (key); else keys.Remove (key); }
 
 		public static bool GetMouseButtonDown (int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp (int button) { return button == 0 && up; }
-		public static bool GetKey (KeyCode key) { return keys.Contains (key); }
+		/// <summary>No keyboard here: no key is held.</summary>
+		public static bool GetKey (KeyCode key) { return false; }
 		internal static void EndFrame () { down = false; up = false; }
 	}
 

@@ -1,13 +1,12 @@
 // Stand-in for Unity's Transform: a hierarchy of local position, rotation and scale.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform parentTransform;
 		[NonSerialized] internal List<Transform> children = new List<Transform> ();
@@ -64,7 +63,5 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) localRotation = localRotation * q;
 			else rotation = q * rotation;
 		}
-
-		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
 	}
 }
