@@ -77,7 +77,7 @@ public class MenuTests
 		Assert.True (Game.Menu.levelSelectScreens [1].activeSelf);
 		Assert.False (Game.Menu.levelSelectScreens [0].activeSelf);
 		Assert.Equal ("SPACE STATION", Game.Menu.levelsScreenText.GetComponent<Text> ().text);
-		Assert.Equal (Game.Menu.levelSelectIconHolder.transform, Object.FindObjectOfType<MeshRenderer> ().transform.parent);
+		Assert.Equal ("World 2 Icon", Game.Menu.levelSelectIconHolder.transform.GetComponentsInChildren<Transform> () [1].name);
 	}
 
 	[Fact]
