@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// A level's data prefab: its star thresholds and whether it has a voxie. In a level it gives the
