@@ -190,13 +190,18 @@ public class MenuTests
 		Assert.Equal ("VoxMime", Constants.control.PlayerVoxie);
 	}
 
-	[Fact]
-	public void TheGemButtonAppearsAfterTheIntervalAndItsAdGivesFiveGems ()
+	static GemButton GemButtonAfterTheInterval ()
 	{
 		Game.Start ();
 		Constants.control.timeSinceLastAd = Game.Menu.adInterval;
 		Scenes.Play (0.1f);
-		GemButton gem = Object.FindObjectOfType<GemButton> ();
+		return Object.FindObjectOfType<GemButton> ();
+	}
+
+	[Fact]
+	public void TheGemButtonAppearsAfterTheIntervalAndItsAdGivesFiveGems ()
+	{
+		GemButton gem = GemButtonAfterTheInterval ();
 		Assert.False (Game.Menu.teacherObject.show);
 		Assert.Equal (0, Game.Menu.teacherObject.GetComponent<CanvasGroup> ().alpha);
 		gem.SendMessage ("OnMouseDown");
@@ -211,10 +216,7 @@ public class MenuTests
 	[Fact]
 	public void TheGemButtonCountsDownItsLastThirtySecondsAndLeaves ()
 	{
-		Game.Start ();
-		Constants.control.timeSinceLastAd = Game.Menu.adInterval;
-		Scenes.Play (0.1f);
-		GemButton gem = Object.FindObjectOfType<GemButton> ();
+		GemButton gem = GemButtonAfterTheInterval ();
 		Assert.Equal ("FREE GEMS!", gem.banner.text);
 		Scenes.Play (35f);
 		Assert.Equal ("25s left", gem.banner.text);

@@ -156,11 +156,10 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Vector3 center;
 		internal virtual Vector3 Extents { get { return Vector3.one * 0.5f; } }
 
-		internal Vector3 Min { get { Vector3 s = transform.lossyScale; return transform.position + Vector3.Scale (s, center) - Abs (Vector3.Scale (s, Extents)); } }
-		internal Vector3 Max { get { Vector3 s = transform.lossyScale; return transform.position + Vector3.Scale (s, center) + Abs (Vector3.Scale (s, Extents)); } }
+		internal Vector3 Min { get { Vector3 s = transform.lossyScale; return transform.position - Abs (Vector3.Scale (s, Extents)); } }
+		internal Vector3 Max { get { Vector3 s = transform.lossyScale; return transform.position + Abs (Vector3.Scale (s, Extents)); } }
 		static Vector3 Abs (Vector3 v) { return new Vector3 (Math.Abs (v.x), Math.Abs (v.y), Math.Abs (v.z)); }
 
 		internal bool Overlaps (Collider o)

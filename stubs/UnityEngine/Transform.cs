@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public class Transform : Component
 	{
@@ -57,11 +57,10 @@ namespace UnityEngine
 
 		public void Translate (Vector3 translation) { position = position + rotation * translation; }
 
-		public void Rotate (float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
+		/// <summary>Turns about the object's own axes, as LevelMainMenu asks with Space.Self.</summary>
+		public void Rotate (float xAngle, float yAngle, float zAngle, Space relativeTo)
 		{
-			Quaternion q = Quaternion.Euler (xAngle, yAngle, zAngle);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
+			localRotation = localRotation * Quaternion.Euler (xAngle, yAngle, zAngle);
 		}
 	}
 }
