@@ -164,6 +164,10 @@ public static partial class Program
 		UnityEngine.Object.FindObjectOfType<QuitGame> ().LoadMenu ();
 		Scenes.Load ();
 		Say ("quit", "scene " + MadLevel.currentLevelName + ", " + Screen ());
+		Buy ("VoxBunny");
+		Choose ("VoxBunny", "VoxBunny");
+		Scenes.Play (1f);
+		Say ("menu voxies", string.Join (", ", Array.ConvertAll (Menu.GetComponentsInChildren<FriendlyMenuMovement> (), v => v.voxieName + " at " + v.transform.position)));
 		Nav ("Worlds");
 		Swipe (400, 200);
 		Nav ("Levels");

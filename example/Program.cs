@@ -99,16 +99,16 @@ public static partial class Program
 		ClickLevel ("Zombie Level 2");
 		ClickBear ();
 		Nav ("Shop");
+		Buy ("cannon2");
 		Choose ("cannon2", "Cannon2");
-		Choose ("VoxBot", "VoxBot");
+		ShopManager.SelectItem ("VoxBot");
+		Say ("choose VoxBot, not bought", "nothing changes: voxie " + Constants.control.PlayerVoxie + ", ammo bonus " + Constants.control.ammoBonus);
 		Buy ("mg_2");
 		Say ("machine gun", "machineGunDuration " + Constants.control.machineGunDuration);
 		Buy ("fw_3");
 		Buy ("coin_doubler");
 		Buy ("Bear");
-		Buy ("VoxMime");
-		Scenes.Play (1f);
-		Say ("menu voxies", string.Join (", ", Array.ConvertAll (Menu.GetComponentsInChildren<FriendlyMenuMovement> (), v => v.voxieName + " at " + v.transform.position)));
+		Buy ("VoxBunny");
 		foreach (string button in new [] { "SoundButton", "MusicButton" }) {
 			SoundManager sound = GameObject.Find (button).GetComponent<SoundManager> ();
 			sound.tog.isOn = false;

@@ -21,11 +21,12 @@ public static partial class Scenes
 	};
 	public static readonly string[] voxies = { "VoxGuy", "VoxMime", "VoxBot", "VoxBunny", "VoxPanda" };
 
-	/// <summary>A new player: no save file, the starting funds, no bears, no level played.</summary>
+	/// <summary>A new player: no save file, the starting funds, nothing bought, no bears, no level played.</summary>
 	public static void NewPlayer (string dataPath)
 	{
 		System.IO.Directory.CreateDirectory (dataPath);
 		System.IO.File.Delete (dataPath + "/playerInfo.dat");
+		DBManager.Clear ();
 		DBManager.SetFunds ("Coins", 300);
 		DBManager.SetFunds ("Gems", 30);
 		DBManager.SetPlayerData ("bear", new SimpleJSON.JSONData (0));
@@ -292,7 +293,7 @@ public static partial class Scenes
 		menu.ShopManager = MakeShop ();
 	}
 
-	/// <summary>The store: its groups of products with their virtual prices, and the shop's items.</summary>
+	/// <summary>The store: its groups of products with their virtual prices, the voxies' rescue requirements, and the shop's items.</summary>
 	static GameObject MakeShop ()
 	{
 		GameObject shop = Obj ("Shop");
@@ -301,9 +302,9 @@ public static partial class Scenes
 		ShopManager shopManager = Add<ShopManager> (shop);
 		shopManager.message = Make<Text> ("Message", shop);
 		string[][] products = {
-			new [] { "Cannons", "cannon0:Coins:0", "cannon1:Coins:100", "cannon2:Coins:250", "cannon3:Gems:40", "cannon4:Gems:80" },
+			new [] { "Cannons", "cannon0:Coins:0", "cannon1:Coins:100", "cannon2:Coins:150", "cannon3:Gems:40", "cannon4:Gems:80" },
 			new [] { "Power-ups", "MachineGun:Coins:50", "mg_1:Coins:100", "mg_2:Coins:150", "mg_3:Coins:300", "SmartShot:Coins:50", "ss_1:Coins:100", "ss_2:Coins:150", "ss_3:Coins:300", "IceStorm:Coins:50", "Health:Coins:50", "Firewall:Coins:50", "fw_3:Coins:1000", "bomb_1:Coins:100" },
-			new [] { "Voxies", "VoxGuy:Coins:0", "VoxMime:Gems:10", "VoxBot:Gems:20" },
+			new [] { "Voxies", "VoxGuy:Coins:0", "VoxBunny:Gems:5:1", "VoxMime:Gems:10:8", "VoxBot:Gems:20:6" },
 			new [] { "Extras", "Bear:Gems:5", "coin_doubler" }
 		};
 		foreach (string[] list in products) {
@@ -313,6 +314,9 @@ public static partial class Scenes
 				IAPObject product = new IAPObject { id = parts [0], type = UnityEngine.Purchasing.ProductType.NonConsumable };
 				if (parts.Length > 1) {
 					product.virtualPrice.Add (new IAPCurrency { name = parts [1], amount = int.Parse (parts [2]) });
+				}
+				if (parts.Length > 3) {
+					product.requirement = new IAPRequirement { entry = "level", target = int.Parse (parts [3]), labelText = "Bring " + parts [0] + " home first!" };
 				}
 				if (parts [0] == "Bear") {
 					product.type = UnityEngine.Purchasing.ProductType.Consumable;

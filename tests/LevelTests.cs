@@ -407,6 +407,25 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void AVoxieIsSoldOnlyAfterALevelBringsItHome ()
+	{
+		Game.Start ();
+		IAPManager.PurchaseProduct ("VoxBunny");
+		Assert.Equal ("Bring VoxBunny home first!", ShopManager.GetInstance ().message.text);
+		Assert.Equal (30, DBManager.GetFunds ("Gems"));
+		MadLevel.LoadLevelByName ("Zombie Level 2");
+		Scenes.Load ();
+		ItemManager items = Quiet (Game.Items);
+		Scenes.Play (16f);
+		Win (items, 70);
+		MadLevel.LoadLevelByName ("Level Select");
+		Scenes.Load ();
+		IAPManager.PurchaseProduct ("VoxBunny");
+		Assert.Equal (25, DBManager.GetFunds ("Gems"));
+		Assert.Contains ("VoxBunny", Constants.control.unlockedVoxies);
+	}
+
+	[Fact]
 	public void AWonLevelSavesItsStarsScoreCoinsAndCompletionAndOffersTheNextLevel ()
 	{
 		ItemManager items = Quiet (Game.Level ("Zombie Level 2"));

@@ -170,10 +170,13 @@ public class MenuTests
 	public void ChoosingACannonOrVoxieSetsItsStatsAndTheHolderShowsIt ()
 	{
 		string dir = Game.Start ();
-		ShopManager.SelectItem ("cannon3");
+		DBManager.SetPlayerData ("level", new SimpleJSON.JSONData (8));
+		IAPManager.PurchaseProduct ("cannon2");
+		IAPManager.PurchaseProduct ("VoxMime");
+		ShopManager.SelectItem ("cannon2");
 		ShopManager.SelectItem ("VoxMime");
-		Assert.Equal ("Cannon3", Constants.control.PlayerCannon);
-		Assert.Equal (10, Constants.control.FullAmmo);
+		Assert.Equal ("Cannon2", Constants.control.PlayerCannon);
+		Assert.Equal (8, Constants.control.FullAmmo);
 		Assert.Equal ("VoxMime", Constants.control.PlayerVoxie);
 		Assert.Equal (new [] { 1, 1, 2 }, new [] { Constants.control.healthBonus, Constants.control.ammoBonus, Constants.control.damageBonus });
 		ItemHolder holder = Object.FindObjectOfType<ItemHolder> ();
@@ -188,6 +191,18 @@ public class MenuTests
 		Assert.Single (holder.Holder.transform.GetComponentsInChildren<Transform> ());
 		Scenes.Launch (dir);
 		Assert.Equal ("VoxMime", Constants.control.PlayerVoxie);
+	}
+
+	[Fact]
+	public void ChoosingAProductNotBoughtChangesNothing ()
+	{
+		Game.Start ();
+		ShopManager.SelectItem ("cannon4");
+		ShopManager.SelectItem ("VoxBot");
+		Assert.Equal ("Cannon0", Constants.control.PlayerCannon);
+		Assert.Equal ("VoxGuy", Constants.control.PlayerVoxie);
+		Assert.Equal (new [] { 10, 5, 1, 0, 0, 0 }, new [] { Constants.control.PlayerHealth, Constants.control.FullAmmo, Constants.control.shotDamage,
+			Constants.control.healthBonus, Constants.control.ammoBonus, Constants.control.damageBonus });
 	}
 
 	static GemButton GemButtonAfterTheInterval ()

@@ -112,6 +112,7 @@ public class SaveAndStoreTests
 		IAPManager.PurchaseProduct ("Bear");
 		Assert.Equal (2, DBManager.GetPlayerData ("bear").AsInt);
 		Assert.Equal ("Bear Purchased!\nYou now have 2 available.", ShopManager.GetInstance ().message.text);
+		DBManager.SetPlayerData ("level", new SimpleJSON.JSONData (8));
 		IAPManager.PurchaseProduct ("VoxMime");
 		Assert.Contains ("VoxMime", Constants.control.unlockedVoxies);
 		Scenes.Play (0.1f);

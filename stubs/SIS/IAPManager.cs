@@ -1,6 +1,7 @@
 // Replacement for the Simple IAP System's store: the store's groups of products, the purchase and
-// selection events, and the buy call of the shop's buy button. Virtual prices are paid from
-// DBManager funds. Real-money products go to a billing stand-in that answers unpaid.
+// selection events, and the buy call of the shop's buy button. A product whose requirement is not met
+// is refused. Virtual prices are paid from DBManager funds. Real-money products go to a billing
+// stand-in that answers unpaid. DBManager records each non-consumable product sold.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,6 +14,7 @@ namespace SIS
 		public string id;
 		public ProductType type;
 		public List<IAPCurrency> virtualPrice = new List<IAPCurrency> ();
+		public IAPRequirement requirement;
 	}
 
 	public class IAPManager : MonoBehaviour
@@ -53,8 +55,12 @@ namespace SIS
 		public static void PurchaseProduct (string id)
 		{
 			IAPObject item = GetIAPObject (id);
+			if (item.requirement != null && DBManager.GetPlayerData (item.requirement.entry).AsInt < item.requirement.target) {
+				purchaseFailedEvent (item.requirement.labelText);
+				return;
+			}
 			if (item.virtualPrice.Count == 0) {
-				if (billingPays) purchaseSucceededEvent (id);
+				if (billingPays) Sold (item);
 				else purchaseFailedEvent ("Purchase failed: payment was not completed.");
 				return;
 			}
@@ -64,7 +70,13 @@ namespace SIS
 					return;
 				}
 			foreach (IAPCurrency price in item.virtualPrice) DBManager.SetFunds (price.name, DBManager.GetFunds (price.name) - price.amount);
-			purchaseSucceededEvent (id);
+			Sold (item);
+		}
+
+		static void Sold (IAPObject item)
+		{
+			if (item.type != ProductType.Consumable) DBManager.SetPurchase (item.id);
+			purchaseSucceededEvent (item.id);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Replacement for the Simple IAP System's shop UI: the shop instance, its items, a message text, and
-// item selection that raises the select and deselect events.
+// selection of a bought item, which raises the select and deselect events.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,9 +30,10 @@ namespace SIS
 
 		public static void ShowMessage (string text) { instance.message.text = text; }
 
-		/// <summary>Selecting an item deselects the one selected before it.</summary>
+		/// <summary>Selecting a bought item deselects the one selected before it; any other id changes nothing.</summary>
 		public static void SelectItem (string id)
 		{
+			if (!DBManager.IsPurchased (id)) return;
 			if (instance.selected != null && itemDeselectedEvent != null) itemDeselectedEvent (instance.selected);
 			instance.selected = id;
 			if (itemSelectedEvent != null) itemSelectedEvent (id);
