@@ -110,7 +110,7 @@ public class Constants : MonoBehaviour {
 
 	/// <summary>
 	/// Only the first instance becomes control and survives scene loads. Later copies are
-	/// destroyed, but Destroy waits until the end of the frame, so the copy still runs Load below.
+	/// destroyed and return before Load, so they neither read nor rewrite the save.
 	/// </summary>
 	void Awake () {
 		//Keeps this script on no matter which scene we are in
@@ -119,6 +119,7 @@ public class Constants : MonoBehaviour {
 			control = this;
 		} else if (control != null) {
 			Destroy (gameObject);
+			return;
 		}
 		//Next call both Load and Save Constants
 		Load();
@@ -214,8 +215,12 @@ public class Constants : MonoBehaviour {
                 FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
                 // A SerializationException from the binder leaves this method before any field
                 // below is assigned.
-                PlayerData data = (PlayerData)bf.Deserialize(file);
-                file.Close();
+                PlayerData data;
+                try {
+                    data = (PlayerData)bf.Deserialize(file);
+                } finally {
+                    file.Close();
+                }
                 print("data:" + data);
                 // These assignments must mirror Save field for field. A field left out here keeps
                 // its inspector value even though it was saved.

@@ -103,9 +103,8 @@ public class EnemyMovement : MonoBehaviour
 			} else {
 				currentDestination = waypoints [whichWaypoint];
 				// A waypoint whose z is already ahead of the enemy is skipped by recursing to the
-				// next one; the last entry is finalDestination, which ends the chain only if the
-				// enemy has not passed its z.
-				if (gameObject.transform.position.z < currentDestination.z) {
+				// next one; the last entry is finalDestination, which always ends the chain.
+				if (whichWaypoint < waypoints.Count - 1 && gameObject.transform.position.z < currentDestination.z) {
 					whichWaypoint++;
 					SetTarget ();
 				} else {
@@ -188,6 +187,7 @@ public class EnemyMovement : MonoBehaviour
 				if(hitTimer > timeBetweenAttacks)
 				{
 					hit = false;
+					hitTimer = 0f;
 					nav.speed = speed;
 				}
 			}

@@ -44,6 +44,7 @@ public class FirewallItem : MonoBehaviour
 	{
 		if (isHit == false)					// if the item is not already hit
 		{
+			isHit = true;						// Set it to hit
 			sphereColl.enabled = false;			// Disable the item hitbox
 			anim.SetTrigger ("FirewallActive");	// run the disable animation
 			Constants.control.firewallItemOnscreen = false;

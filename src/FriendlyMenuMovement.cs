@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Menu companion that walks to a random destination after a pause, then idles until the agent
+/// Menu companion that walks to a destination after a pause (on the main menu screen it
+/// alternates between the first two, elsewhere it is random), then idles until the agent
 /// stops. Each pause is redrawn between 5 and 10 seconds.
 /// </summary>
 public class FriendlyMenuMovement : MonoBehaviour
@@ -28,8 +29,8 @@ public class FriendlyMenuMovement : MonoBehaviour
 		nav.avoidancePriority = Random.Range (30, 99);
 		nav.enabled = true;
 		anim = gameObject.GetComponent<Animator> ();
-		currentDestination = Random.Range (0, destination.Length - 1);
-		Vector3 temp = destination [Random.Range (0, destination.Length - 1)].transform.position;
+		currentDestination = Random.Range (0, destination.Length);
+		Vector3 temp = destination [Random.Range (0, destination.Length)].transform.position;
 		// The spawn point is raised 0.25 above the marker so the agent does not start inside the
 		// ground.
 		temp.y += 0.25f;
@@ -64,9 +65,8 @@ public class FriendlyMenuMovement : MonoBehaviour
 					currentDestination = 1;
 					dest1 =true;
 				}
-				currentDestination = Random.Range (0, destination.Length - 1);
 			} else {
-				currentDestination = Random.Range (0, destination.Length - 1);
+				currentDestination = Random.Range (0, destination.Length);
 			}
 			nav.SetDestination (destination[currentDestination].transform.position);
 			anim.SetBool ("Running", true);

@@ -59,14 +59,15 @@ public class GemButton : MonoBehaviour {
 			}
 		} else {
 			RemoveButton();
+			enabled = false;
 		}
 	}
 
 	string ConvertTime(){
 		string returnString = string.Empty;
 		// For example 95 seconds gives 1m 35s left; under a minute the minutes part is dropped.
-		float minutes = Mathf.Floor (displayTime / 60);
-		float seconds = displayTime % 60;
+		float minutes = Mathf.Floor (Mathf.Round (displayTime) / 60);
+		float seconds = Mathf.Round (displayTime) % 60;
 		string min = string.Empty;
 		if (minutes != 0) {
 			min = minutes.ToString ("0") + "m ";

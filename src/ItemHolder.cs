@@ -56,6 +56,7 @@ public class ItemHolder : MonoBehaviour
 				Destroy (displayItem);
                     
 				hasItem = false;
+				itemName = string.Empty;
                     
 			}
 		}

@@ -16,11 +16,10 @@ public class LevelButton : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Every level button reads the same first three entries, not entries chosen by
-		// levelNumber.
-		star1On = Constants.control.stars[0];
-		star2On = Constants.control.stars[1];
-		star3On = Constants.control.stars[2];
+		// Each level keeps three entries in stars, from (levelNumber - 1) * 3.
+		star1On = Constants.control.stars[(levelNumber - 1) * 3];
+		star2On = Constants.control.stars[(levelNumber - 1) * 3 + 1];
+		star3On = Constants.control.stars[(levelNumber - 1) * 3 + 2];
 		UpdateStars ();
 		levelText.text = levelNumber.ToString ();
 		// Assumes an object tagged Manager with LevelMainMenu exists; otherwise tapping fails.

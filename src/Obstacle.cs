@@ -90,9 +90,9 @@ public class Obstacle : MonoBehaviour
     {
         if (!indestructible)
         {
-            // A hit at health 1 or below destroys the obstacle without subtracting damage, so with
-            // health 10 and damage 4 it takes 10, 6, 2, then a fourth shot to break.
-            if (health > 1)
+            // A hit that would bring health to 0 or below destroys the obstacle without subtracting
+            // damage, so with health 10 and damage 4 it takes 10, 6, then a third shot to break.
+            if (health > damage)
             {
                 audioSource.pitch = UnityEngine.Random.Range(0.9f, 1.1f);
                 audioSource.Play();

@@ -183,6 +183,10 @@ public class Shot : MonoBehaviour
                 heart.Collected();
                 audioSource.clip = heartItem;
             }
+            else if (other.tag == "Obstacle")
+            {
+                audioSource.clip = obstacleHit;
+            }
 
             // Pickups and obstacles play their clip here; enemy and wall hits keep the firing
             // sound.

@@ -111,20 +111,31 @@ public class LevelTests
 		Scenes.Play (2.5f);
 		Assert.True (enemy == null);
 		Assert.True (Game.Until (() => Tagged ("Enemy") > 1, 10f));
+		EnemyMovement past = Game.Enemy (0, -0.5f);
+		Scenes.Play (0.5f);
+		Assert.True (past.nav.hasPath);
 	}
 
 	[Fact]
-	public void HitsInOneFrameLandAsOneHit ()
+	public void HitsInOneFrameLandAsOneHitAndEachShotStopsTheEnemy ()
 	{
 		Plain ();
 		EnemyMovement enemy = Game.Enemy (0, 8);
-		enemy.enemyHealth.health = 5;
-		enemy.enemyHealth.currentHealth = 5;
+		enemy.enemyHealth.health = 10;
+		enemy.enemyHealth.currentHealth = 10;
 		enemy.enemyHealth.DamageEnemy (1);
 		enemy.enemyHealth.DamageEnemy (2);
 		PlayerLoop.Step (0.05f);
-		Assert.Equal (2, enemy.enemyHealth.currentHealth);
+		Assert.Equal (7, enemy.enemyHealth.currentHealth);
 		Assert.Equal (1, Constants.control.comboCount);
+		for (int i = 0; i < 2; i++) {
+			Scenes.Fire (enemy.transform.position);
+			Assert.True (Game.Until (() => enemy.hit, 1f));
+			Scenes.Play (0.2f);
+			Assert.Equal (0, enemy.nav.speed);
+			Scenes.Play (1f);
+			Assert.Equal (enemy.speed, enemy.nav.speed);
+		}
 	}
 
 	[Fact]

@@ -123,8 +123,15 @@ public class MenuTests
 	public void TheLevelButtonOpensTheCurrentLevelScreen ()
 	{
 		Game.Start ();
-		Object.FindObjectOfType<LevelButton> ().SendMessage ("OnMouseDownAsButton");
-		Assert.Equal (1, Constants.control.currentLevel);
+		Constants.control.stars [3] = true;
+		LevelButton button = Object.FindObjectOfType<LevelButton> ();
+		LevelButton second = ((GameObject)Object.Instantiate (button.gameObject)).GetComponent<LevelButton> ();
+		second.levelNumber = 2;
+		Scenes.Play (0.05f);
+		Assert.Equal (0.5f, button.star1.GetComponent<CanvasGroup> ().alpha);
+		Assert.Equal (1f, second.star1.GetComponent<CanvasGroup> ().alpha);
+		second.SendMessage ("OnMouseDownAsButton");
+		Assert.Equal (2, Constants.control.currentLevel);
 		Assert.Equal ("CurrentLevel", Lit (Game.Menu));
 	}
 
@@ -189,6 +196,9 @@ public class MenuTests
 		holder.ChangeItem ();
 		Scenes.Play (0.1f);
 		Assert.Single (holder.Holder.transform.GetComponentsInChildren<Transform> ());
+		holder.whichItem = (GameObject)Resources.Load ("VoxMime");
+		holder.ChangeItem ();
+		Assert.Equal ("VoxMime", holder.Holder.transform.GetComponentsInChildren<Transform> () [1].name);
 		Scenes.Launch (dir);
 		Assert.Equal ("VoxMime", Constants.control.PlayerVoxie);
 	}
@@ -287,5 +297,11 @@ public class MenuTests
 		Vector3 start = voxie.transform.position;
 		Assert.Contains (System.Array.ConvertAll (Game.Menu.voxieDestinations, d => d.transform.position + new Vector3 (0, 0.25f, 0)), p => p == start);
 		Assert.True (Game.Until (() => voxie.transform.position != start, 12f));
+		for (int i = 0; i < 12; i++) {
+			Game.Menu.addVoxie ("VoxGuy");
+		}
+		Scenes.Play (0.05f);
+		Vector3 last = Game.Menu.voxieDestinations [2].transform.position + new Vector3 (0, 0.25f, 0);
+		Assert.Contains (Game.Menu.GetComponentsInChildren<FriendlyMenuMovement> (), v => v.transform.position == last);
 	}
 }

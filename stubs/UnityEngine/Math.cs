@@ -133,6 +133,7 @@ namespace UnityEngine
 		public static float Abs (float f) { return Math.Abs (f); }
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
 		public static float Floor (float f) { return (float)Math.Floor (f); }
+		public static float Round (float f) { return (float)Math.Round (f); }
 		public static int CeilToInt (float f) { return (int)Math.Ceiling (f); }
 		public static float Clamp01 (float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
